@@ -80,7 +80,7 @@ public class GlobalUI : NUSingletonMonoBehaviour <GlobalUI>
 		{
 			return;
 		}
-		// The confirm text is not passed on; only the notify data is.
+		notify.text = text;
 		m_globalUIPrefab.SetPanelActive(GlobalUIPrefab.eGlobalScreens.CONFIRM, true, notify);
 	}
 

@@ -33,6 +33,7 @@ public class GlobalUIPrefab : MonoBehaviour {
 		//hook into prefab
 	
 		GlobalUI.Instance.Init();
+		DontDestroyOnLoad(gameObject);
 
 		m_activeScreens = new List<eGlobalScreens>();
 		//cache vars

@@ -227,7 +227,7 @@ public class LevelSelect : MonoBehaviour {
 	public void OnSelect()
 	{
 		IEnumerable<Toggle> ToggleList = Group.ActiveToggles();
-		ThemeManager.eTheme theme = ThemeManager.eTheme.THEME_CITY;
+		ThemeManager.eTheme theme = ThemeManager.eTheme.THEME_CITY_NIGHT;
 		foreach (Toggle t in ToggleList)
 		{
 			// Any level other than City opens the store while locked, and the game does not start.
@@ -244,16 +244,16 @@ public class LevelSelect : MonoBehaviour {
 			switch ( t.name )
 			{
 			case "City":
-				theme = Daytime.isOn ? ThemeManager.eTheme.THEME_CITY_DAY : ThemeManager.eTheme.THEME_CITY;
+				theme = Daytime.isOn ? ThemeManager.eTheme.THEME_CITY : ThemeManager.eTheme.THEME_CITY_NIGHT;
 				break;
 			case "Construction":
-				theme = Daytime.isOn ? ThemeManager.eTheme.THEME_CONSTRUCTION_DAY : ThemeManager.eTheme.THEME_CONSTRUCTION;
+				theme = Daytime.isOn ? ThemeManager.eTheme.THEME_CONSTRUCTION : ThemeManager.eTheme.THEME_CONSTRUCTION_NIGHT;
 				break;
 			case "Scrapyard":
-				theme = Daytime.isOn ? ThemeManager.eTheme.THEME_SCRAPYARD_DAY : ThemeManager.eTheme.THEME_SCRAPYARD;
+				theme = Daytime.isOn ? ThemeManager.eTheme.THEME_SCRAPYARD : ThemeManager.eTheme.THEME_SCRAPYARD_NIGHT;
 				break;
 			case "Suburb":
-				theme = Daytime.isOn ? ThemeManager.eTheme.THEME_SUBURB_DAY : ThemeManager.eTheme.THEME_SUBURB;
+				theme = Daytime.isOn ? ThemeManager.eTheme.THEME_SUBURB : ThemeManager.eTheme.THEME_SUBURB_NIGHT;
 				break;
 			}
 
@@ -286,7 +286,7 @@ public class LevelSelect : MonoBehaviour {
 
 	public void StartGame()
 	{
-		NUSingletonMonoBehaviour<LevelLoader>.Instance.LoadLevel("GamePlay");
+		NUSingletonMonoBehaviour<LevelLoader>.Instance.LoadLevel("Gameplay");
 	}
 
 	public void OnDragRight()

@@ -1,0 +1,18 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void J1_StartShowsTheTitleBehindTheLoadingScreen()
+	{
+		Host.Start();
+		Engine.Step();
+		Assert.True(World.Active("LoadScreen(Clone)"));
+		World.Title();
+		Assert.True(World.Active("MainMenu/TitleScreen"));
+		Assert.False(World.Active("MainMenu/CharacterSelect"));
+		Assert.NotNull(Object.FindObjectOfType<GlobalUIPrefab>());
+		Assert.Empty(Engine.Errors);
+	}
+}
