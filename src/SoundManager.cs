@@ -173,7 +173,7 @@ public class SoundManager : NUSingletonMonoBehaviour<SoundManager>
 		//but that may not have been anybody and a low volume sound won't disrupt much
 
 		int oldestChannel = -1;
-		int lowestPriorityOldestChannel = 0;
+		int lowestPriorityOldestChannel = -1;
 		float lowestPriorityOldestChannelTime = -1.0f;
 		
 		// This also only works for non looping sounds so far

@@ -33,4 +33,10 @@ public static class World
 	public static void Release() { Input.touches = new Touch[0]; }
 	public static void Key(KeyCode key) { Input.SetKey(key, true); Engine.Step(); Input.SetKey(key, false); Engine.Step(); }
 	public static float Seconds(float s) { Engine.Step((int)(s / Engine.FrameTime)); return s; }
+	// The SoundManager channel now playing the named clip, or null.
+	public static AudioSource Sound(string clip)
+	{
+		foreach (AudioSource s in SoundManager.Instance.GetComponents<AudioSource>()) if (s.isPlaying && s.clip != null && s.clip.name == clip) return s;
+		return null;
+	}
 }
