@@ -9,16 +9,14 @@ namespace UnityEngine
 {
 	public class SerializeField : Attribute {}
 	public class HideInInspector : Attribute {}
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public enum KeyCode { None, Escape, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, B, C, D, L, R, S }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public struct Touch { public int fingerId { get; set; } public Vector2 position { get; set; } public TouchPhase phase { get; set; } }
+	public struct Touch { public int fingerId { get; set; } public Vector2 position { get; set; } }
 	public class YieldInstruction {}
 	public class WaitForSeconds : YieldInstruction { internal float m_seconds; public WaitForSeconds(float seconds) { m_seconds = seconds; } }
 	public class WaitForEndOfFrame : YieldInstruction {}
 	public class Coroutine : YieldInstruction
 	{
-		internal MonoBehaviour m_owner; internal IEnumerator m_routine; internal string m_name;
+		internal MonoBehaviour m_owner; internal IEnumerator m_routine;
 		internal object m_wait; internal float m_resumeAt; internal int m_frame; internal bool m_done;
 	}
 
@@ -146,8 +144,7 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void SendMessage(string methodName, object value)
 		{
 			foreach (Component c in m_components.ToArray())
 				if (!c.m_destroyed) Engine.Call(c, methodName, value, -1);
@@ -217,9 +214,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			Coroutine co = StartCoroutine((IEnumerator)Engine.Call(this, methodName, value, -1));
-			co.m_name = methodName;
-			return co;
+			return StartCoroutine((IEnumerator)Engine.Call(this, methodName, value, -1));
 		}
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -228,7 +223,6 @@ namespace UnityEngine
 			Engine.Resume(co);
 			return co;
 		}
-		public void StopCoroutine(string methodName) { foreach (Coroutine co in Engine.s_coroutines) if (co.m_owner == this && co.m_name == methodName) co.m_done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine co in Engine.s_coroutines) if (co.m_owner == this) co.m_done = true; }
 	}
 
@@ -279,8 +273,6 @@ namespace UnityEngine
 			set { localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { return m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -295,7 +287,6 @@ namespace UnityEngine
 			Vector3 q = Quaternion.Inverse(localRotation) * ((m_parent == null ? p : m_parent.InverseTransformPoint(p)) - localPosition);
 			return new Vector3(q.x / localScale.x, q.y / localScale.y, q.z / localScale.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
 		public void LookAt(Vector3 target, Vector3 worldUp)
@@ -330,10 +321,8 @@ namespace UnityEngine
 		static bool s_mouse;
 		public static Vector3 mousePosition;
 		public static Touch[] touches = new Touch[0];
-		public static int touchCount { get { return touches.Length; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
 		public static bool GetKey(KeyCode key) { return s_keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key) && !s_prev.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_prev.Contains(key) && !s_keys.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && s_mouse; }
 		// Set by the host, as the device would: key and button state, and touches.
@@ -377,7 +366,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { s_prefs[key] = value; }
 		public static void SetString(string key, string value) { s_prefs[key] = value; }
 		public static bool HasKey(string key) { return s_prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { s_prefs.Remove(key); }
 		public static void DeleteAll() { s_prefs.Clear(); }
 		public static void Save() {}
 	}
@@ -388,7 +376,6 @@ namespace UnityEngine
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Engine.Errors.Add(message + ""); Console.WriteLine("Error: " + message); }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) {}
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) {}
 	}
 
 	// The frame loop the engine runs; the host and the tests step it and set the scene and asset hooks.

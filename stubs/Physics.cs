@@ -11,13 +11,11 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
 		public bool isKinematic { get; set; }
 		public RigidbodyConstraints constraints { get; set; }
 		public Vector3 centerOfMass { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
 		public float mass { get; set; } = 1f;
-		public bool useGravity { get; set; } = true;
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{

@@ -68,7 +68,6 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		Material m_Material;
 
-		public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
 
 		// The first get gives this renderer its own copy of the shared material (also after Instantiate).
 		public Material material
@@ -93,7 +92,6 @@ namespace UnityEngine
 		public Vector3[] vertices { get { return m_Vertices; } set { m_Vertices = value ?? new Vector3[0]; RecalculateBounds(); } }
 		public int[] triangles { get; set; } = new int[0];
 		public Color[] colors { get; set; } = new Color[0];
-		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Vector2[] uv2 { get; set; } = new Vector2[0];
 		public Bounds bounds { get; set; }
 
@@ -168,7 +166,6 @@ namespace UnityEngine
 			if (value) m_TrueBools.Add(name);
 		}
 
-		public bool GetBool(string name) { return m_TrueBools.Contains(name); }
 
 		void Update()
 		{

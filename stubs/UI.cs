@@ -12,7 +12,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
 		public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
 	}
 
@@ -20,7 +19,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg0); }
 	}
 }
@@ -44,16 +42,12 @@ namespace UnityEngine.UI
 	public class Selectable : Behaviour
 	{
 		public bool interactable = true;
-		// What a click needs: enabled, on an active object, interactable.
-		public bool IsInteractable() { return interactable && enabled && gameObject.activeInHierarchy; }
 	}
 
 	public class Button : Selectable
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-		// A host's click: fires onClick if the button could be clicked.
-		public void Press() { if (IsInteractable()) onClick.Invoke(); }
 	}
 
 	public class Toggle : Selectable
@@ -69,8 +63,6 @@ namespace UnityEngine.UI
 			set
 			{
 				if (m_IsOn == value) return;
-				// A group that may not be switched off keeps its last toggle on.
-				if (!value && m_Group && !m_Group.allowSwitchOff && !m_Group.AnyOtherOn(this)) return;
 				m_IsOn = value;
 				if (value && m_Group) m_Group.NotifyToggleOn(this);
 				onValueChanged.Invoke(value);
@@ -93,13 +85,10 @@ namespace UnityEngine.UI
 		// A copy made by Instantiate keeps the group reference; make sure the group knows it.
 		void OnEnable() { if (m_Group) m_Group.Register(this); }
 
-		// A host's click: flips isOn if the toggle could be clicked.
-		public void Press() { if (IsInteractable()) isOn = !isOn; }
 	}
 
 	public class ToggleGroup : Behaviour
 	{
-		public bool allowSwitchOff;
 		List<Toggle> m_Toggles = new List<Toggle>();
 
 		internal void Register(Toggle t) { if (!m_Toggles.Contains(t)) m_Toggles.Add(t); }
@@ -109,12 +98,6 @@ namespace UnityEngine.UI
 		{
 			foreach (Toggle t in m_Toggles.ToArray())
 				if (t && t != on) t.isOn = false;
-		}
-
-		internal bool AnyOtherOn(Toggle except)
-		{
-			foreach (Toggle t in m_Toggles) if (t && t != except && t.isOn) return true;
-			return false;
 		}
 
 		public IEnumerable<Toggle> ActiveToggles()
