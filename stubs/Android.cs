@@ -8,10 +8,8 @@ namespace UnityEngine
 	{
 		public class Call
 		{
-			public AndroidJavaObject Target;
 			public string ClassName, Method;
 			public object[] Args;
-			public override string ToString() { return ClassName + "." + Method + "(" + string.Join(", ", Args) + ")"; }
 		}
 
 		public static readonly List<Call> Calls = new List<Call>();
@@ -42,7 +40,7 @@ namespace UnityEngine
 		internal static void Record(AndroidJavaObject target, string method, object[] args)
 		{
 			args = args ?? new object[0];
-			Calls.Add(new Call { Target = target, ClassName = target?.ClassName, Method = method, Args = args });
+			Calls.Add(new Call { ClassName = target?.ClassName, Method = method, Args = args });
 			if (target != null && target.ClassName == "java.util.HashMap" && method == "put" && args.Length == 2)
 				target.Entries[AsString(args[0])] = AsString(args[1]);
 		}
@@ -66,8 +64,6 @@ namespace UnityEngine
 
 		public AndroidJavaObject(string className, params object[] args) { ClassName = className; ConstructorArgs = args ?? new object[0]; }
 
-		public void Call(string methodName, params object[] args) { AndroidBridge.Record(this, methodName, args); }
-		public T Call<T>(string methodName, params object[] args) { AndroidBridge.Record(this, methodName, args); return Result<T>(methodName); }
 		public void CallStatic(string methodName, params object[] args) { AndroidBridge.Record(this, methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { AndroidBridge.Record(this, methodName, args); return Result<T>(methodName); }
 		public T GetStatic<T>(string fieldName) { AndroidBridge.Record(this, fieldName, null); return Result<T>(fieldName); }
@@ -81,13 +77,6 @@ namespace UnityEngine
 		{
 			if (typeof(T) != typeof(AndroidJavaObject)) return default(T);
 			return (T)(object)(name == "currentActivity" ? AndroidBridge.CurrentActivity : new AndroidJavaObject("java.lang.Object"));
-		}
-
-		public override string ToString()
-		{
-			if (ClassName == "java.lang.String") return AndroidBridge.AsString(this);
-			if (ClassName == "java.util.HashMap") { List<string> kv = new List<string>(); foreach (KeyValuePair<string, string> e in Entries) kv.Add(e.Key + "=" + e.Value); return "{" + string.Join(", ", kv) + "}"; }
-			return ClassName;
 		}
 	}
 
@@ -104,12 +93,11 @@ namespace UnityEngine
 
 	public static class AndroidJNIHelper
 	{
-		class MethodRef { public string ClassName, Name, Signature; }
+		class MethodRef { public string Name; }
 
 		public static IntPtr GetMethodID(IntPtr javaClass, string methodName, string signature)
 		{
-			AndroidJavaObject c = AndroidBridge.Resolve(javaClass) as AndroidJavaObject;
-			return AndroidBridge.HandleOf(new MethodRef { ClassName = c?.ClassName, Name = methodName, Signature = signature });
+			return AndroidBridge.HandleOf(new MethodRef { Name = methodName });
 		}
 
 		internal static string MethodName(IntPtr methodID) { return (AndroidBridge.Resolve(methodID) as MethodRef)?.Name; }

@@ -35,22 +35,17 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			if (original is GameObject go) return Engine.Clone(go);
-			if (original is Component c) return Engine.Clone(c.gameObject).GetComponents<Component>()[c.gameObject.m_components.IndexOf(c)];
-			Object copy = (Object)original.MemberwiseClone();
-			copy.m_destroyed = false;
-			return copy;
+			return Engine.Clone((GameObject)original);
 		}
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			Object copy = Instantiate(original);
-			Transform t = copy is GameObject g ? g.transform : ((Component)copy).transform;
+			Transform t = ((GameObject)copy).transform;
 			t.position = position;
 			t.rotation = rotation;
 			return copy;
 		}
-		public static void Destroy(Object o) { Destroy(o, 0); }
-		public static void Destroy(Object o, float t) { if (o) Engine.s_destroyQueue.Add(new KeyValuePair<Object, float>(o, Time.time + t)); }
+		public static void Destroy(Object o) { if (o) Engine.s_destroyQueue.Add(o); }
 		public static void DontDestroyOnLoad(Object o)
 		{
 			GameObject go = o is Component c ? c.gameObject : o as GameObject;
@@ -74,7 +69,6 @@ namespace UnityEngine
 		internal bool m_activeSelf = true, m_asset, m_keep;
 		Transform m_transform;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") {}
 		public GameObject(string name, params Type[] components)
@@ -129,18 +123,17 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { foreach (Component c in m_components) if (type.IsInstanceOfType(c)) return c; return null; }
 		public T[] GetComponents<T>() { List<T> l = new List<T>(); foreach (Component c in m_components) if (c is T t) l.Add(t); return l.ToArray(); }
 		public T GetComponentInChildren<T>() { T[] all = GetComponentsInChildren<T>(); return all.Length > 0 ? all[0] : default(T); }
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> l = new List<T>();
-			Collect(this, l, includeInactive);
+			Collect(this, l);
 			return l.ToArray();
 		}
-		static void Collect<T>(GameObject go, List<T> l, bool includeInactive)
+		static void Collect<T>(GameObject go, List<T> l)
 		{
-			if (!go.m_activeSelf && !includeInactive) return;
+			if (!go.m_activeSelf) return;
 			foreach (Component c in go.m_components) if (c is T t) l.Add(t);
-			foreach (Transform child in go.m_transform.m_children.ToArray()) Collect(child.gameObject, l, includeInactive);
+			foreach (Transform child in go.m_transform.m_children.ToArray()) Collect(child.gameObject, l);
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
@@ -176,13 +169,9 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
 		internal virtual bool IsEnabled { get { return true; } }
 	}
 
@@ -352,7 +341,6 @@ namespace UnityEngine
 			s_cache[path] = found;
 			return found;
 		}
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 
 	public static class PlayerPrefs
@@ -388,7 +376,7 @@ namespace UnityEngine
 
 		internal class Invocation { public MonoBehaviour owner; public string method; public float at, rate; }
 		internal static List<GameObject> s_objects = new List<GameObject>(), s_pending = new List<GameObject>();
-		internal static List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
+		internal static List<Object> s_destroyQueue = new List<Object>();
 		internal static List<KeyValuePair<string, bool>> s_loads = new List<KeyValuePair<string, bool>>();
 		internal static List<Invocation> s_invokes = new List<Invocation>();
 		internal static List<Coroutine> s_coroutines = new List<Coroutine>();
@@ -516,19 +504,9 @@ namespace UnityEngine
 
 		static void RunDestroys()
 		{
-			foreach (KeyValuePair<Object, float> d in s_destroyQueue.ToArray())
-			{
-				if (Time.time < d.Value - 1e-5f) continue;
-				s_destroyQueue.Remove(d);
-				if (d.Key is GameObject go) Kill(go, true);
-				else if (d.Key is Component c && c)
-				{
-					if (c.m_live) SetLive(c, false);
-					c.m_gameObject.m_components.Remove(c);
-					c.m_destroyed = true;
-				}
-				else d.Key.m_destroyed = true;
-			}
+			Object[] queue = s_destroyQueue.ToArray();
+			s_destroyQueue.Clear();
+			foreach (Object d in queue) if (d is GameObject go) Kill(go, true);
 		}
 
 		static void Kill(GameObject go, bool notify)
@@ -633,7 +611,6 @@ namespace UnityEngine
 			GameObject go = new GameObject(parent == null ? src.name + "(Clone)" : src.name);
 			go.m_activeSelf = src.m_activeSelf;
 			go.tag = src.tag;
-			go.layer = src.layer;
 			map[src] = go;
 			map[src.transform] = go.transform;
 			go.transform.localPosition = src.transform.localPosition;

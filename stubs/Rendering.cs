@@ -113,8 +113,7 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		string m_Name;
-		public float normalizedTime { get; }
-		public AnimatorStateInfo(string name, float normalizedTime) { m_Name = name; this.normalizedTime = normalizedTime; }
+		public AnimatorStateInfo(string name) { m_Name = name; }
 		public bool IsName(string name) { return m_Name == name; }
 	}
 
@@ -152,7 +151,7 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo(m_State, m_Clips.TryGetValue(m_State, out Clip c) && c.length > 0f ? m_Time / c.length : 0f);
+			return new AnimatorStateInfo(m_State);
 		}
 
 		public void SetTrigger(string name)

@@ -113,14 +113,7 @@ namespace UnityEngine.EventSystems
 {
 	public class EventSystem : Behaviour
 	{
-		static EventSystem s_Current;
-		public static EventSystem current
-		{
-			get { return s_Current ? s_Current : (s_Current = Object.FindObjectOfType<EventSystem>()); }
-			set { s_Current = value; }
-		}
-		void OnEnable() { s_Current = this; }
-		void OnDisable() { if (s_Current == this) s_Current = null; }
+		public static EventSystem current { get { return Object.FindObjectOfType<EventSystem>(); } }
 
 		// The host drives the game through scripts, never through a UI raycaster: no pointer is ever over UI.
 		public bool IsPointerOverGameObject() { return false; }
