@@ -61,6 +61,8 @@ public static class Host
 	}
 
 	static readonly string[] Characters = { "Jack", "Max", "Dan", "BigRig" };
+	// The health, power and speed pips CharacterSelect shows for each truck, in Characters' order.
+	static readonly int[][] TruckStats = { new[] { 3, 3, 3 }, new[] { 2, 2, 4 }, new[] { 4, 3, 2 }, new[] { 4, 4, 1 } };
 	static readonly string[] Levels = { "City", "Construction", "Scrapyard", "Suburb" };
 	static readonly string[] CharacterGeo = {
 		"Max/Max/cab1", "Max/Max/hood", "Max/Max/baxle", "Max/Max/faxle", "Max/Max/joints/r_bn_bwheel01/rb_tire",
@@ -96,7 +98,7 @@ public static class Host
 			t.group = select.CharacterIcons;
 			t.isOn = i == 0;
 			t.onValueChanged.AddListener(on => { if (on) select.CharacterTogglePressed(index); });
-			Make(cs + "/HeroCharacters/Toggle" + Characters[i] + "/Background/lock");
+			if (i > 0) Make(cs + "/HeroCharacters/Toggle" + Characters[i] + "/Background/lock");
 			Make("WorldGeo/CharacterSelectGeo/" + Characters[i], typeof(Rigidbody));
 			Make("WorldGeo/CharacterSelectGeo/" + Characters[i] + "/Waypoint").transform.position = new Vector3(i * 10, 2, -6);
 		}
@@ -113,7 +115,7 @@ public static class Host
 			t.group = level.Group;
 			t.isOn = name == "City";
 			t.onValueChanged.AddListener(level.OnLevelSelected);
-			Make(ls + "/Buttons/" + name + "/Background/lock");
+			if (name != "City") Make(ls + "/Buttons/" + name + "/Background/lock");
 			GameObject waypoint = Make("WorldGeo/LevelSelectGeo/" + name + "/Waypoint");
 			waypoint.transform.position = new Vector3(0, 20, level.Waypoints.Count * 50);
 			level.Waypoints.Add(waypoint);
@@ -222,14 +224,16 @@ public static class Host
 		IDriveTrain train = go.GetComponent<IDriveTrain>();
 		train.frontWheelColliders = new[] { Add<WheelCollider>(name + "/Wheels/FL"), Add<WheelCollider>(name + "/Wheels/FR") };
 		train.rearWheelColliders = new[] { Add<WheelCollider>(name + "/Wheels/RL"), Add<WheelCollider>(name + "/Wheels/RR") };
-		train.maxSpeed = 25;
+		int[] stats = TruckStats[Array.IndexOf(Characters, name)];
+		train.maxSpeed = 16 + 3 * stats[2];
 		train.bonusSpeedAllowance = 15;
 		train.torqueCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
 		train.brakingCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 		DriverHuman driver = go.GetComponent<DriverHuman>();
 		driver.steering = go.GetComponent<ISteering>();
 		driver.driveTrain = train;
-		go.GetComponent<PlayerCharacter>().maxHealth = name == "Max" ? 2 : name == "Jack" ? 3 : 4;
+		go.GetComponent<PlayerCharacter>().maxHealth = stats[0];
+		go.GetComponent<PlayerCharacter>().powerGradient = 4 + 2 * stats[1];
 		go.GetComponent<CameraTarget>().offset = new Vector3(0, 3, 8);
 		go.GetComponent<CameraTarget>().lookOffset = new Vector3(0, 1, 0);
 		go.GetComponent<FXList>().m_Fx = new List<GameObject> { Make(name + "/FX") };
@@ -287,7 +291,8 @@ public static class Host
 			TrickObject trick = Add<TrickObject>(name);
 			trick.Root = Make(name + "/Root", typeof(Animator));
 			trick.Root.GetComponent<Animator>().AddClip(trick.AnimName, 1, "Idle", null);
-			trick.exitVelocity = new Vector3(0, 0, 20);
+			// In the trick's frame: TrackManager turns it to face back up the track, so -z carries the truck on down.
+			trick.exitVelocity = new Vector3(0, 0, -20);
 		}
 		else
 		{
@@ -313,6 +318,11 @@ public static class Host
 		string character = args.Length > 0 ? args[0] : "Jack";
 		string levelName = args.Length > 1 ? args[1] : "City";
 		bool day = args.Length < 3 || args[2] != "night";
+		if (Array.IndexOf(Characters, character) < 0 || Array.IndexOf(Levels, levelName) < 0 || (args.Length > 2 && day && args[2] != "day"))
+		{
+			Console.WriteLine("usage: dotnet run --project host -- [Jack|Max|Dan|BigRig] [City|Construction|Scrapyard|Suburb] [day|night]");
+			return 2;
+		}
 		Start();
 		Engine.StepUntil(() => Active("MainMenu/TitleScreen") && !Active("LoadScreen(Clone)"), 500);
 		Press("MainMenu/TitleScreen/PlayButton");

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Obstacle or pickup. The first driver to enter it while active hands its points, power, damage
-/// and health to GameManager; it then counts no more.
+/// and health, where above zero, to GameManager; it then counts no more.
 /// </summary>
 public class Obstacle : PlaceableObject
 {
@@ -32,7 +32,10 @@ public class Obstacle : PlaceableObject
 		Camera cam = Camera.main;
 		Vector3 screenPos = (cam != null) ? cam.WorldToScreenPoint(transform.position) : Vector3.zero;
 
-		game.AddScore(points, screenPos);
+		if (points > 0)
+		{
+			game.AddScore(points, screenPos);
+		}
 		if (power > 0)
 		{
 			game.AddPower(power);

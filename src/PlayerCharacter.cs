@@ -1,13 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Player health. The prefab sets maxHealth; health starts there and is shown on the HUD. Reaching
-/// zero ends the run once.
+/// Player health. The prefab sets maxHealth and powerGradient (power meter percent per power point);
+/// health starts at maxHealth and both are shown on the HUD. Reaching zero ends the run once.
 /// </summary>
 public class PlayerCharacter : MonoBehaviour
 {
 	public int maxHealth = 3;
 	public int health = 3;
+	public int powerGradient = 10;
 
 	bool m_bDead = false;
 
@@ -15,6 +16,7 @@ public class PlayerCharacter : MonoBehaviour
 	{
 		health = maxHealth;
 		NUSingletonMonoBehaviour<HUD>.Instance.SetMaxHealth(maxHealth);
+		NUSingletonMonoBehaviour<HUD>.Instance.SetPowerGradient(powerGradient);
 		NUSingletonMonoBehaviour<HUD>.Instance.SetHealth(health);
 	}
 

@@ -70,15 +70,13 @@ namespace UnityEngine
 		Transform m_transform;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") {}
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			m_asset = Engine.s_assetMode > 0;
 			if (!m_asset) Engine.s_objects.Add(this);
 			if (Engine.s_suspend > 0 && !m_asset) Engine.s_pending.Add(this);
 			m_transform = (Transform)Attach(new Transform());
-			foreach (Type t in components) AddComponent(t);
 		}
 		public Transform transform { get { return m_transform; } }
 		public GameObject gameObject { get { return this; } }
@@ -89,7 +87,6 @@ namespace UnityEngine
 		}
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		public void SetActive(bool value)
 		{
@@ -198,7 +195,6 @@ namespace UnityEngine
 		{
 			Engine.s_invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
 		}
-		public void CancelInvoke() { Engine.s_invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.s_invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
@@ -215,7 +211,7 @@ namespace UnityEngine
 		public void StopAllCoroutines() { foreach (Coroutine co in Engine.s_coroutines) if (co.m_owner == this) co.m_done = true; }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_parent;
 		internal List<Transform> m_children = new List<Transform>();
@@ -237,7 +233,6 @@ namespace UnityEngine
 		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
-		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 		public Transform FindChild(string name) { return Find(name); }
 		public Transform Find(string name)
 		{
@@ -276,7 +271,6 @@ namespace UnityEngine
 			Vector3 q = Quaternion.Inverse(localRotation) * ((m_parent == null ? p : m_parent.InverseTransformPoint(p)) - localPosition);
 			return new Vector3(q.x / localScale.x, q.y / localScale.y, q.z / localScale.z);
 		}
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
 		public void LookAt(Vector3 target, Vector3 worldUp)
 		{
@@ -355,7 +349,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { s_prefs[key] = value; }
 		public static bool HasKey(string key) { return s_prefs.ContainsKey(key); }
 		public static void DeleteAll() { s_prefs.Clear(); }
-		public static void Save() {}
 	}
 
 	public static class Debug

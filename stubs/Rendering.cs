@@ -107,7 +107,6 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh { get; set; }
-		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
 	}
 
 	public struct AnimatorStateInfo
@@ -125,7 +124,6 @@ namespace UnityEngine
 		string m_State = "";
 		float m_Time;
 		bool m_Ended;
-		List<string> m_TrueBools = new List<string>();
 		// Controller data (asset data, shared by Instantiate copies).
 		Dictionary<string, Clip> m_Clips = new Dictionary<string, Clip>();
 		Dictionary<string, string> m_Triggers = new Dictionary<string, string>();
@@ -159,11 +157,8 @@ namespace UnityEngine
 			if (m_Triggers.TryGetValue(name, out string state)) Play(state, 0, 0f);
 		}
 
-		public void SetBool(string name, bool value)
-		{
-			m_TrueBools.Remove(name);
-			if (value) m_TrueBools.Add(name);
-		}
+		// No controller here reads a bool.
+		public void SetBool(string name, bool value) {}
 
 
 		void Update()

@@ -1,4 +1,4 @@
-// Plain stand-in for the Chartboost and Xplode ad SDKs and the ProBuilder namespaces, written from the scripts' calls, not the real SDKs: nothing is shown, requests are logged and recorded.
+// Plain stand-in for the Chartboost and Xplode ad SDKs and the ProBuilder namespaces, written from the scripts' calls, not the real SDKs: nothing is shown, requests are logged, and Chartboost's are recorded.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

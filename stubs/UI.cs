@@ -122,8 +122,7 @@ namespace UnityEngine.EventSystems
 
 	public class BaseEventData
 	{
-		public EventSystem eventSystem;
-		public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class PointerEventData : BaseEventData

@@ -8,7 +8,7 @@ public class HudTests
 {
 	static readonly Vector3 At = new Vector3(100, 100, 0);
 	static Text Score { get { return World.Get<Text>("HUD/ScoreBoard/ScoreValue"); } }
-	static IEnumerable<string> Popups(string name) { return Score.transform.Cast<Transform>().Where(t => t.name == name).Select(t => t.GetComponentInChildren<Text>().text); }
+	static IEnumerable<string> Popups(string name) { return Enumerable.Range(0, Score.transform.childCount).Select(i => Score.transform.GetChild(i)).Where(t => t.name == name).Select(t => t.GetComponentInChildren<Text>().text); }
 	static bool Pip(string bar, int i) { return World.Get<Image>(bar + "/Health" + i).enabled && World.Get<Animator>(bar + "/Health" + i).GetCurrentAnimatorStateInfo(0).IsName("HealthIn"); }
 	static int Lit(string bar) { return Enumerable.Range(1, 4).Count(i => Pip(bar, i)); }
 	static int Slots(string bar) { return Enumerable.Range(1, 4).Count(i => World.Get<Image>(bar + "/Health" + i + "_disabled").enabled); }
@@ -32,8 +32,15 @@ public class HudTests
 		Smash(p);
 		Assert.Equal("40", Score.text);
 		Assert.Contains("30", Popups("points"));
-		for (int i = 0; i < 48; i++) GameManager.Instance.AddScore(0, At);
+		// A health pickup scores nothing: no popup, and it is no smash, so 47 more stop short of 50.
+		Obstacle pickup = ((GameObject)Object.Instantiate(Resources.Load("Pickups/Health"), p.transform.position + new Vector3(0, 0, 5), Quaternion.identity)).GetComponent<Obstacle>();
+		Assert.True(Engine.StepUntil(() => !pickup.m_bActive, 200));
+		Assert.DoesNotContain("0", Popups("points"));
+		for (int i = 0; i < 47; i++) GameManager.Instance.AddScore(0, At);
 		HashSet<string> shown = new HashSet<string>();
+		Engine.StepUntil(() => { shown.UnionWith(Popups("message")); return false; }, 150);
+		Assert.DoesNotContain("50 smashes!", shown);
+		GameManager.Instance.AddScore(0, At);
 		IDriver driver = p.GetComponent<IDriver>();
 		Assert.True(Engine.StepUntil(() => { shown.UnionWith(Popups("message")); return shown.Contains("100m!"); }, 4000));
 		Assert.Subset(shown, new HashSet<string> { "10 streak!", "20 streak!", "30 streak!", "40 streak!", "50 smashes!", "50 streak!" });
@@ -94,6 +101,14 @@ public class HudTests
 		Assert.Null(World.Sound("sfxSpeedSound"));
 		Assert.Null(World.Sound("sfxPowerNoise"));
 		Assert.Empty(Engine.Errors);
+		// The truck's Power pips set the meter's fill per point: BigRig (4) fills faster than Dan (3), Max (2) slower.
+		foreach (string truck in new[] { "Max", "BigRig" })
+		{
+			World.Run(truck);
+			GameManager.Instance.AddPower(1);
+			float fill = World.Find("HUD/PowerMeter/Fill").transform.localScale.x;
+			Assert.True(truck == "Max" ? fill < 0.1f : fill > 0.1f);
+		}
 	}
 
 	[Fact]

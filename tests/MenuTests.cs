@@ -36,6 +36,7 @@ public class MenuTests
 		CameraAt(Geo + "Max/Waypoint");
 		Assert.Equal(0.2f, Tint("Max/Max/cab1"), 3);
 		Assert.True(World.Active(CS + "HeroCharacters/ToggleMax/Background/lock"));
+		Assert.False(World.Active(CS + "HeroCharacters/ToggleJack/Background/lock"));
 		Press(CS + "SelectButton");
 		Assert.True(World.Active("GlobalUI/StorePanel"));
 		Assert.False(PlayerPrefs.HasKey("Player"));
@@ -82,6 +83,7 @@ public class MenuTests
 		Swipe(LS, -200);
 		CameraAt("WorldGeo/LevelSelectGeo/Construction/Waypoint");
 		Assert.True(World.Active(LS + "Buttons/Construction/Background/lock"));
+		Assert.False(World.Active(LS + "Buttons/City/Background/lock"));
 		Press(LS + "SelectButton");
 		Assert.True(World.Active("GlobalUI/StorePanel"));
 		Assert.False(PlayerPrefs.HasKey("Theme"));

@@ -12,6 +12,7 @@ public class RunTests
 	public void J4_RunSpawnsTrackAndPlayerThenCountsDownBeforeDriving()
 	{
 		World.Title();
+		PlayerPrefs.SetInt("Purchased_CHARACTERS", 1);
 		PlayerPrefs.SetString("Player", "Dan");
 		LevelLoader.Instance.LoadLevel("Gameplay");
 		Assert.True(Engine.StepUntil(() => World.Active("Dan(Clone)"), 500));
@@ -73,7 +74,9 @@ public class RunTests
 	public void J11_TricksCarryTheTruckAndSwingTheCameraAndTheCranerDropsFromSection6()
 	{
 		GameObject p = World.Run("Dan");
-		Transform root = ((GameObject)Object.Instantiate(Resources.Load("Obstacles/Tricks/Bridge/Bridge"), p.transform.position + new Vector3(0, 0, 8), Quaternion.identity)).transform.Find("Root");
+		Transform trick = ((GameObject)Object.Instantiate(Resources.Load("Obstacles/Tricks/Bridge/Bridge"), p.transform.position + new Vector3(0, 0, 8), Quaternion.identity)).transform;
+		trick.LookAt(trick.position - TrackManager.Instance.GetRotationForPos(trick.position)); // facing back up the track, as TrackManager places it
+		Transform root = trick.Find("Root");
 		World.Hold(640);
 		Assert.True(Engine.StepUntil(() => p.transform.parent == root, 100));
 		Host.Add<TrickMarker>("Marker").SetCamera();

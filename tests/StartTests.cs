@@ -12,7 +12,9 @@ public class StartTests
 		World.Title();
 		Assert.True(World.Active("MainMenu/TitleScreen"));
 		Assert.False(World.Active("MainMenu/CharacterSelect"));
-		Assert.NotNull(Object.FindObjectOfType<GlobalUIPrefab>());
+		Assert.False(World.Active("GlobalUI/StorePanel"));
+		GlobalUI.Instance.ShowStore();
+		Assert.True(World.Active("GlobalUI/StorePanel"));
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -22,6 +22,9 @@ public static class World
 	public static GameObject Run(string character = "Jack", ThemeManager.eTheme theme = ThemeManager.eTheme.THEME_CITY)
 	{
 		Title();
+		// What the menus let through once a purchase is stored.
+		if (character != "Jack") PlayerPrefs.SetInt("Purchased_CHARACTERS", 1);
+		if (theme != ThemeManager.eTheme.THEME_CITY) PlayerPrefs.SetInt("Purchased_LEVELS", 1);
 		PlayerPrefs.SetString("Player", character);
 		PlayerPrefs.SetInt("Theme", (int)theme);
 		LevelLoader.Instance.LoadLevel("Gameplay");
