@@ -318,7 +318,7 @@ public static class Host
 		string character = args.Length > 0 ? args[0] : "Jack";
 		string levelName = args.Length > 1 ? args[1] : "City";
 		bool day = args.Length < 3 || args[2] != "night";
-		if (Array.IndexOf(Characters, character) < 0 || Array.IndexOf(Levels, levelName) < 0 || (args.Length > 2 && day && args[2] != "day"))
+		if (Array.IndexOf(Characters, character) < 0 || Array.IndexOf(Levels, levelName) < 0 || (args.Length > 2 && args[2] != "day" && args[2] != "night"))
 		{
 			Console.WriteLine("usage: dotnet run --project host -- [Jack|Max|Dan|BigRig] [City|Construction|Scrapyard|Suburb] [day|night]");
 			return 2;
