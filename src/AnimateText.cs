@@ -9,8 +9,8 @@ public class AnimateText : MonoBehaviour {
 	int ctr = 0;
 
 
-	// Use this for initialization
-	void Start () {
+	// Runs on every enable, so the repeat that OnDisable cancels starts again.
+	void OnEnable () {
 		label = GetComponent<UILabel>();
 		InvokeRepeating("UpdateText", 0.0f, delay);
 	}
@@ -23,12 +23,12 @@ public class AnimateText : MonoBehaviour {
 		string newText = prefix;
 
 		ctr += dir;
-		// On overshoot the direction flips and the step is redone the other way, so 4 is followed
-		// by 3 rather than 5.
+		// On overshoot the direction flips and the step is undone and redone the other way, so 4
+		// is followed by 3 rather than 5.
 		if(ctr > 4 || ctr < 1)
 		{
 			dir = -dir;
-			ctr += dir;
+			ctr += 2 * dir;
 		}
 
 		for(int i = 0; i < ctr; i ++)

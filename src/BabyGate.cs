@@ -13,6 +13,7 @@ public class BabyGate : MenuScreen
 	/// Number of drags in progress: 0 none, 1 one finger, 2 two fingers.
 	/// </summary>
 	private int			m_currentTouch;
+	private int			m_Touch1Id;
 	private Vector2 	mBeginDragPos = Vector2.zero;
 	private eDir		m_Touch1Dir   = eDir.NONE;
 	private Vector2 	mBeginDragPos2 = Vector2.zero;
@@ -76,6 +77,7 @@ public class BabyGate : MenuScreen
 		// slot 2's start.
 		if (m_currentTouch == 0) {
 			mBeginDragPos = dataP.position;
+			m_Touch1Id = dataP.pointerId;
 			m_currentTouch = 1;
 		} else {
 			mBeginDragPos2 = dataP.position;
@@ -94,9 +96,9 @@ public class BabyGate : MenuScreen
 		PointerEventData dataP = (PointerEventData)data;
 		float xx = 0, yy = 0;
 					         
-		// The delta is start minus end, so a positive xx means the finger moved left and a
-		// positive yy means it moved down.
-		if (m_currentTouch == 1) {
+		// The delta is start minus end, measured from the lifting finger's own start, so a
+		// positive xx means the finger moved left and a positive yy means it moved down.
+		if (dataP.pointerId == m_Touch1Id) {
 			xx = mBeginDragPos.x - dataP.position.x;
 			yy = mBeginDragPos.y - dataP.position.y;
 		} else {

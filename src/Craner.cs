@@ -127,7 +127,7 @@ public class Craner : MonoBehaviour
 		m_started = true;
 		// Ignored while a drop is in progress, in bonus mode or after Stop. m_started is still
 		// set, so Update begins running.
-		if (m_fDropTime >= DROPTIME && !NUSingletonMonoBehaviour<GameManager>.Instance.GetBonusMode() && !m_gameOver)
+		if (m_fDropTime >= m_fDropTimeTarget && !NUSingletonMonoBehaviour<GameManager>.Instance.GetBonusMode() && !m_gameOver)
 		{
 			NUSingletonMonoBehaviour<SoundManager>.Instance.StartLoop("Audio/Characters/CranerLoop");
 			m_obstacle = (GameObject)GameObject.Instantiate(Resources.Load("Obstacles/General/DroppedObstacle"));

@@ -87,8 +87,9 @@ public class FadeUI : MonoBehaviour {
 					state = ScreenState.Normal;
 					if(callback != null)
 					{
-						callback();
+						FadedOutDelegate done = callback;
 						callback = null;
+						done();
 					}
 
 					//we're done, so disable fader
@@ -97,12 +98,14 @@ public class FadeUI : MonoBehaviour {
 				fade.color = fadeColor;
 				break;
 			// Stays fully faded, firing the callback on the next frame after the fade ends. A
-			// callback added later fires on the frame after it is added.
+			// callback added later fires on the frame after it is added. The field is cleared before
+			// the call, so a fade the callback starts keeps its own callback.
 			case ScreenState.FadedOutMenu:
 				if(callback != null)
 				{
-					callback();
+					FadedOutDelegate done = callback;
 					callback = null;
+					done();
 				}
 				break;
 			default:

@@ -64,12 +64,12 @@ public class ForceField : MonoBehaviour
 			//check if the driver is outside one of the walls now
 			//if so, drag driver collider with a m_force back inside of the wall
 			Plane p = new Plane(transform.forward, point);
-			float dist = Mathf.Abs (p.GetDistanceToPoint(m_driver.transform.position));
+			float dist = Mathf.Abs (p.GetDistanceToPoint(coll.gameObject.transform.position));
 			
 			// Push scales with how far the driver is past the wall plane, so it eases off as the
 			// driver returns.
 			dist = dist * Time.deltaTime * 10;
-			m_driver.GetComponent<Rigidbody>().MovePosition(m_driver.transform.position + transform.forward * dist);
+			coll.gameObject.GetComponent<Rigidbody>().MovePosition(coll.gameObject.transform.position + transform.forward * dist);
 		}
 	}
 }

@@ -231,9 +231,7 @@ public class IDriveTrain : MonoBehaviour
 
     public void Brake()
     {
-        float speed = rigidbody.velocity.sqrMagnitude;
-        // Uses squared speed over maxSpeed, so this ratio passes 1 well below maxSpeed and the
-        // curve is then sampled below 0.
+        float speed = rigidbody.velocity.magnitude;
         float speedNormalized = speed / (maxSpeed);
         float braking = brakingCurve.Evaluate(1f - speedNormalized) * maxBrakingTorque;
         ApplyBrakeToWheels(braking, 0.9f);

@@ -103,8 +103,8 @@ public class LevelSelect : MonoBehaviour {
 
 		m_WaypointInterp = Camera.main.GetComponent<WaypointInterp>();
 
-		// The listener is added on every enable and never removed, so each reopen adds one more
-		// callback.
+		// The listener is taken off before it is added, so each reopen keeps just one callback.
+		Daytime.onValueChanged.RemoveListener(OnDaytimeChanged);
 		Daytime.onValueChanged.AddListener(OnDaytimeChanged);
 		// Day or night is picked at random with even odds each time the screen opens.
 		if ( Random.Range(0,2) == 1 )
@@ -209,8 +209,8 @@ public class LevelSelect : MonoBehaviour {
 			m_WaypointInterp.Goto(go, CameraSpeed);
 			return;
 		}
-		// This runs only with no active toggle, so the index is -1 at that point.
-		m_WaypointInterp.Goto(Waypoints[GetSelectedToggleIndex()], CameraSpeed);
+		// This runs only with no active toggle; index -1 then goes to the first waypoint, City's.
+		m_WaypointInterp.Goto(Waypoints[Mathf.Max(0, GetSelectedToggleIndex())], CameraSpeed);
 	}
 
 	public void OnLevelSelected(bool value)

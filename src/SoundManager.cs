@@ -77,8 +77,8 @@ public class SoundManager : NUSingletonMonoBehaviour<SoundManager>
 		channel.source.loop = true;
 		channel.source.clip = Resources.Load( soundPath ) as AudioClip;
 
-		// While paused, the loop still starts but silent, so unpausing can raise its volume.
-		if( m_bPaused == true )
+		// While paused or muted, the loop still starts but silent, so unpausing can raise its volume.
+		if( m_bPaused == true || m_loopMuted == true )
 			channel.source.volume = 0.0f;
 
 		channel.source.Play();
@@ -106,6 +106,7 @@ public class SoundManager : NUSingletonMonoBehaviour<SoundManager>
 			if( exist.path == soundPath )
 			{
 				exist.source.Stop();
+				Destroy( exist.source );
 				m_loopChannels.Remove( exist );
 				break;
 			}
@@ -117,6 +118,7 @@ public class SoundManager : NUSingletonMonoBehaviour<SoundManager>
 		while( m_loopChannels.Count > 0 )
 		{
 			m_loopChannels[0].source.Stop();
+			Destroy( m_loopChannels[0].source );
 			m_loopChannels.RemoveAt( 0 );			
 		}
 
@@ -124,19 +126,18 @@ public class SoundManager : NUSingletonMonoBehaviour<SoundManager>
 
 	public void MuteLooping( bool mute )
 	{
+		m_loopMuted = mute;
 		foreach( loopInfo exist in m_loopChannels )
 		{
 			if ( mute == true )
 			{
 				exist.source.volume = 0.0f;
-				m_loopMuted = true;
 			}
 			else
 			{
 				// Unmuting while paused keeps the volume at zero until Pause(false).
 				if( m_bPaused == false )
 					exist.source.volume = 1.0f;
-				m_loopMuted = false;
 			}
 		}
 	}
@@ -235,12 +236,12 @@ public class SoundManager : NUSingletonMonoBehaviour<SoundManager>
 	
 	public void Stop( string soundPath )
 	{
+		// The channel stays in the pool; its stopped source is idle for the next Play.
 		foreach( soundInfo exist in m_channels )
 		{
 			if( exist.path == soundPath )
 			{
 				exist.source.Stop();
-				m_channels.Remove( exist );
 				break;
 			}
 		}

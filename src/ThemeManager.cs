@@ -498,13 +498,14 @@ public class ThemeManager : NUSingletonMonoBehaviour<ThemeManager>
     }
 
     /// <summary>
-    /// Each call instantiates a new skybox and overwrites m_skyBox without destroying the earlier
-    /// one, so calling SetTheme twice leaves two skyboxes in the scene. The caches are rebuilt
+    /// Each call destroys the earlier skybox and instantiates a new one. The caches are rebuilt
     /// after the theme is stored, because CacheTheme reads m_Theme.
     /// </summary>
     public void SetTheme(eTheme theme)
     {
         m_Theme = theme;
+        if (m_skyBox != null)
+            Destroy(m_skyBox);
         // THEME_CITY has no case of its own and falls to default, giving the day City skybox.
         // THEME_PIPEPEAK and THEME_PIPEPEAK_NIGHT reuse the City skyboxes.
         switch (m_Theme)

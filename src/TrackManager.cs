@@ -173,6 +173,7 @@ public class TrackManager : NUSingletonMonoBehaviour<TrackManager> {
 
 		placedObstacles.Clear ();
 		m_goodSpots.Clear();
+		m_validColors.Clear();
 
 		// m_goodSpots holds the Track's own lists, so removing spots in AttemptPlacement also
 		// empties the Track's face data.
@@ -183,8 +184,6 @@ public class TrackManager : NUSingletonMonoBehaviour<TrackManager> {
 			red.color = ThemeManager.eColor.RED;
 			red.count = m_goodSpots[ThemeManager.eColor.RED].Count;
 			red.weight = track.GetComponent<Track>().redSpawnWeight;
-			// m_validColors is not cleared here, so entries from earlier sections stay until
-			// PickColor drops them once their spot list is empty.
 			m_validColors.Add (red);
 		}
 		if(track.GetComponent<Track>().GetFaces(ThemeManager.eColor.GREEN) != null)
@@ -235,10 +234,11 @@ public class TrackManager : NUSingletonMonoBehaviour<TrackManager> {
 					m_badObstacles.AdjustWeight (2, m_badObstacles.GetWeight (2) + 0.25f);
 				}
 				
-				// One extra obstacle per ten sections, clamped to 1..10, e.g. section 25 gives 2.
+				// One extra obstacle per ten sections, clamped to 1..10, e.g. section 25 gives 2, while
+				// the colour has spots left.
 				int badCount = (int)(m_trackCount/10.0f);
 				badCount = Mathf.Clamp(badCount, 1,10);
-				for(int i=0; i<badCount; i++)
+				for(int i=0; i<badCount && m_goodSpots[returnedColor].Count > 0; i++)
 				{
 					GameObject pickupInstance = (GameObject)Instantiate(m_badObstacles.GetRandomObject ());
 					AttemptPlacement(track, pickupInstance, returnedColor);
@@ -350,7 +350,7 @@ public class TrackManager : NUSingletonMonoBehaviour<TrackManager> {
 
 	public Vector3 GetConnectorPos()
 	{
-		if(m_tracks != null && m_tracks.Count > 0)
+		if(m_tracks != null && m_tracks.Count > 1)
 		{
 			return m_tracks[m_currentTrack].GetComponent<Track>().GetConnectorPos();
 		}else{
@@ -370,9 +370,8 @@ public class TrackManager : NUSingletonMonoBehaviour<TrackManager> {
 		if(m_LevelCleanup == true)
 			return false;
 
-		// Range with ints leaves out the top, so with Count-1 the last spot is never picked, and a
-		// list of one always gives 0.
-		int rotationIterator = UnityEngine.Random.Range(0, m_goodSpots[color].Count-1);
+		// Range with ints leaves out the top, so any spot up to the last can be picked.
+		int rotationIterator = UnityEngine.Random.Range(0, m_goodSpots[color].Count);
 		Vector3 pos = new Vector3();
 
 		Track.faceData faceData = m_goodSpots[color][rotationIterator];

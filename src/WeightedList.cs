@@ -50,6 +50,7 @@ public class WeightedList {
 	{
 		m_list.Clear();
 		m_list = null;
+		m_sum = 0;
 	}
 
 	public Object GetRandomObject()

@@ -67,10 +67,15 @@ public class MenuTests
 	public void J3_LevelSelectPlaysTheSkyLocksLevelsAndStartsTheTheme()
 	{
 		ToLevels();
+		// With no level on, reopening the screen goes to City's waypoint.
+		World.Get<Toggle>(LS + "Buttons/City").isOn = false;
 		Escape();
 		Assert.True(World.Active("MainMenu/CharacterSelect"));
 		Assert.False(World.Active("MainMenu/LevelSelect"));
 		Press(CS + "SelectButton");
+		World.Seconds(1);
+		CameraAt("WorldGeo/LevelSelectGeo/City/Waypoint");
+		Tap(LS + "Buttons/City");
 
 		Toggle day = World.Get<Toggle>(LS + "DayNight");
 		Animator sky = World.Get<Animator>("WorldGeo/Sky");

@@ -10,14 +10,14 @@ public class PanelTests
 
 	static MenuScreen.screenData Data(List<bool> results) { return new MenuScreen.screenData { resultDelegate = r => results.Add(r) }; }
 
-	static PointerEventData At(Vector2 p) { return new PointerEventData(EventSystem.current) { position = p }; }
+	static PointerEventData At(Vector2 p, int finger = 0) { return new PointerEventData(EventSystem.current) { position = p, pointerId = finger }; }
 
 	// Fingers start 20 px apart, each moves by its own delta, and the last down is the first up.
 	static void Swipe(params Vector2[] moves)
 	{
 		BabyGate gate = World.Get<BabyGate>("GlobalUI/BabyGate");
-		for (int i = 0; i < moves.Length; i++) gate.OnBeginDrag(At(new Vector2(500 + 20 * i, 300)));
-		for (int i = moves.Length - 1; i >= 0; i--) gate.OnEndDrag(At(new Vector2(500 + 20 * i, 300) + moves[i]));
+		for (int i = 0; i < moves.Length; i++) gate.OnBeginDrag(At(new Vector2(500 + 20 * i, 300), i));
+		for (int i = moves.Length - 1; i >= 0; i--) gate.OnEndDrag(At(new Vector2(500 + 20 * i, 300) + moves[i], i));
 	}
 
 	// The move the gate's text asks for.
@@ -130,9 +130,17 @@ public class PanelTests
 		Assert.Equal(4, passed.Count);
 		Assert.Equal(4, refused.Count);
 
-		results.Clear();
-		Vector2 way = open();
+		// Fingers 300 px apart across the swipe, and the first down is the first up.
+		Vector2 way = open(), start = new Vector2(500, 300), apart = new Vector2(way.y, way.x) * 1.5f;
 		BabyGate gate = World.Get<BabyGate>("GlobalUI/BabyGate");
+		gate.OnBeginDrag(At(start, 0));
+		gate.OnBeginDrag(At(start + apart, 1));
+		gate.OnEndDrag(At(start + way, 0));
+		gate.OnEndDrag(At(start + apart + way, 1));
+		Assert.True(results[40]);
+
+		results.Clear();
+		way = open();
 		Swipe(-way, -way);
 		way = open();
 		Swipe(way);

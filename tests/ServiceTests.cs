@@ -123,6 +123,9 @@ public class ServiceTests
 		fade.StartFade(true, () => full++);
 		World.Seconds(1);
 		Assert.Equal((2, 1), (full, clear));
+		fade.StartFade(true, () => fade.StartFade(false, () => clear++));
+		World.Seconds(3);
+		Assert.Equal(2, clear);
 
 		Host.Make("Barrier", typeof(MeshRenderer));
 		GameObject light = Host.Make("Barrier/Light");

@@ -22,6 +22,11 @@ public class SoundTests
 		Assert.Equal(2, Playing());
 		for (int i = 0; i < 12; i++) sound.Play("Audio/S" + i);
 		Assert.Equal(10, Playing());
+		for (int i = 0; i < 12; i++) sound.Stop("Audio/S" + i);
+		Assert.Equal(1, Playing());
+		sound.Play("Audio/UI/sfxGo");
+		sound.Play("Audio/UI/sfxZoom");
+		Assert.Equal(3, Playing());
 
 		sound.StartLoop("Audio/Vehicle/sfxSpeedSound");
 		sound.StartLoop("Audio/Vehicle/sfxSpeedSound");

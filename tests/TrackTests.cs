@@ -108,6 +108,10 @@ public class TrackTests
 		Assert.Equal(-1, list.GetWeight(2));
 		list.AdjustWeight(1, 0);
 		Assert.Equal(4000, Picks(list, a));
+		list.Clear();
+		list.Add(a, 1);
+		list.Add(b, 1);
+		Assert.InRange(Picks(list, a), 1900, 2100);
 	}
 
 	static string BadObstacles()
@@ -134,6 +138,36 @@ public class TrackTests
 		}
 		Assert.Equal("Oilslick:1 MudPuddle:1.4 Danger Sign:1.5 SeekerBall:0.3", BadObstacles());
 		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void BadObstaclesStopWhenTheirColourRunsOutAndOneSectionGivesNoConnector()
+	{
+		// Every piece has one red face at each end of its left edge (the first triangle of quads 0 and 36) and no green ones.
+		World.Run(atTitle: () =>
+		{
+			System.Func<string, Object> load = Engine.AssetLoader;
+			Engine.AssetLoader = path =>
+			{
+				Object asset = load(path);
+				Track track = asset is GameObject go ? go.GetComponent<Track>() : null;
+				if (track == null) return asset;
+				Mesh mesh = track.transform.Find("geo").GetComponent<MeshFilter>().sharedMesh;
+				mesh.colors = Enumerable.Range(0, mesh.vertices.Length).Select(i => i == 0 || i == 144 ? Color.red : Color.blue).ToArray();
+				track.BuildFaceData();
+				return asset;
+			};
+		});
+		TrackManager tm = TrackManager.Instance;
+		tm.m_trackCount = 29;
+		tm.SpawnTrack();
+		Assert.True(Engine.StepUntil(() => tm.m_bSpawnComplete, 300));
+		Assert.Equal(2, Object.FindObjectsOfType<Track>().Last().transform.Find("geo").GetComponentsInChildren<PlaceableObject>().Length);
+		Assert.Empty(Engine.Errors);
+
+		tm.Reset();
+		tm.SpawnTrack();
+		Assert.True(tm.GetConnectorPos() == Vector3.zero);
 	}
 
 	[Fact]

@@ -18,10 +18,12 @@ public static class World
 		Assert.True(Engine.StepUntil(() => Active("MainMenu/TitleScreen") && !Active("LoadScreen(Clone)"), 500));
 	}
 
-	// A run with the given character and theme, from its start until the vehicle is enabled after the countdown.
-	public static GameObject Run(string character = "Jack", ThemeManager.eTheme theme = ThemeManager.eTheme.THEME_CITY)
+	// A run with the given character and theme, from its start until the vehicle is enabled after the countdown;
+	// atTitle runs before the run loads its assets.
+	public static GameObject Run(string character = "Jack", ThemeManager.eTheme theme = ThemeManager.eTheme.THEME_CITY, Action atTitle = null)
 	{
 		Title();
+		atTitle?.Invoke();
 		// What the menus let through once a purchase is stored.
 		if (character != "Jack") PlayerPrefs.SetInt("Purchased_CHARACTERS", 1);
 		if (theme != ThemeManager.eTheme.THEME_CITY) PlayerPrefs.SetInt("Purchased_LEVELS", 1);
