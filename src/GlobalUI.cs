@@ -20,7 +20,7 @@ public class GlobalUI : NUSingletonMonoBehaviour <GlobalUI>
 
 	public void ShowStore(bool on)
 	{
-		if (!(bool)m_globalUIPrefab)
+		if (!m_globalUIPrefab)
 		{
 			return;
 		}
@@ -37,7 +37,7 @@ public class GlobalUI : NUSingletonMonoBehaviour <GlobalUI>
 	/// </summary>
 	public void ShowPause(bool on)
 	{
-		if (!(bool)m_globalUIPrefab)
+		if (!m_globalUIPrefab)
 		{
 			return;
 		}
@@ -53,7 +53,7 @@ public class GlobalUI : NUSingletonMonoBehaviour <GlobalUI>
 
 	public void ShowSettings(bool on)
 	{
-		if (!(bool)m_globalUIPrefab)
+		if (!m_globalUIPrefab)
 		{
 			return;
 		}
@@ -67,7 +67,7 @@ public class GlobalUI : NUSingletonMonoBehaviour <GlobalUI>
 
 	public void ShowBusy(bool on)
 	{
-		if (!(bool)m_globalUIPrefab)
+		if (!m_globalUIPrefab)
 		{
 			return;
 		}
@@ -76,7 +76,7 @@ public class GlobalUI : NUSingletonMonoBehaviour <GlobalUI>
 
 	public void ShowConfirm(string text, MenuScreen.screenData notify)
 	{
-		if (!(bool)m_globalUIPrefab)
+		if (!m_globalUIPrefab)
 		{
 			return;
 		}
@@ -86,7 +86,7 @@ public class GlobalUI : NUSingletonMonoBehaviour <GlobalUI>
 
 	public void HideConfirm()
 	{
-		if (!(bool)m_globalUIPrefab)
+		if (!m_globalUIPrefab)
 		{
 			return;
 		}
@@ -95,7 +95,7 @@ public class GlobalUI : NUSingletonMonoBehaviour <GlobalUI>
 
 	public void ShowBabyGate(string text, MenuScreen.screenData notify)
 	{
-		if (!(bool)m_globalUIPrefab)
+		if (!m_globalUIPrefab)
 		{
 			return;
 		}
@@ -104,7 +104,7 @@ public class GlobalUI : NUSingletonMonoBehaviour <GlobalUI>
 
 	public void HideBabyGate()
 	{
-		if (!(bool)m_globalUIPrefab)
+		if (!m_globalUIPrefab)
 		{
 			return;
 		}

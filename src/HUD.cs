@@ -14,7 +14,7 @@ public class HUD : NUSingletonMonoBehaviour <HUD>
 	
 	public void SetScore(int value, Vector3 pos)
 	{
-		if (!(bool)m_hudPrefab)
+		if (!m_hudPrefab)
 		{
 			return;
 		}
@@ -23,7 +23,7 @@ public class HUD : NUSingletonMonoBehaviour <HUD>
 	
 	public void SetMaxHealth(int max)
 	{
-		if (!(bool)m_hudPrefab)
+		if (!m_hudPrefab)
 		{
 			return;
 		}
@@ -32,7 +32,7 @@ public class HUD : NUSingletonMonoBehaviour <HUD>
 	
 	public void SetPowerGradient(int grad)
 	{
-		if (!(bool)m_hudPrefab)
+		if (!m_hudPrefab)
 		{
 			return;
 		}
@@ -41,7 +41,7 @@ public class HUD : NUSingletonMonoBehaviour <HUD>
 	
 	public void SetHealth(int value)
 	{
-		if (!(bool)m_hudPrefab)
+		if (!m_hudPrefab)
 		{
 			return;
 		}
@@ -50,7 +50,7 @@ public class HUD : NUSingletonMonoBehaviour <HUD>
 
 	public void AddPower(int power)
 	{
-		if (!(bool)m_hudPrefab)
+		if (!m_hudPrefab)
 		{
 			return;
 		}
@@ -62,7 +62,7 @@ public class HUD : NUSingletonMonoBehaviour <HUD>
 
 	public void ClearPower()
 	{
-		if (!(bool)m_hudPrefab)
+		if (!m_hudPrefab)
 		{
 			return;
 		}
@@ -70,7 +70,7 @@ public class HUD : NUSingletonMonoBehaviour <HUD>
 	}
 	public void SetDistance(float distance)
 	{
-		if (!(bool)m_hudPrefab)
+		if (!m_hudPrefab)
 		{
 			return;
 		}
@@ -79,7 +79,7 @@ public class HUD : NUSingletonMonoBehaviour <HUD>
 
 	public void ShowMessage(string msg, Vector3 pos, Color c)
 	{
-		if (!(bool)m_hudPrefab)
+		if (!m_hudPrefab)
 		{
 			return;
 		}
@@ -88,7 +88,7 @@ public class HUD : NUSingletonMonoBehaviour <HUD>
 
 	public void SetGameOver(float score, float distance, bool newRecord)
 	{
-		if (!(bool)m_hudPrefab)
+		if (!m_hudPrefab)
 		{
 			return;
 		}
@@ -97,7 +97,7 @@ public class HUD : NUSingletonMonoBehaviour <HUD>
 
 	public void HudOpen()
 	{
-		if (!(bool)m_hudPrefab)
+		if (!m_hudPrefab)
 		{
 			return;
 		}
@@ -106,7 +106,7 @@ public class HUD : NUSingletonMonoBehaviour <HUD>
 
 	public void ShowMud(Color color)
 	{
-		if (!(bool)m_hudPrefab)
+		if (!m_hudPrefab)
 		{
 			return;
 		}

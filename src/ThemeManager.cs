@@ -693,7 +693,7 @@ public class ThemeManager : NUSingletonMonoBehaviour<ThemeManager>
         {
             // Logs the index and name of the prefab whose copy came back null, to identify the
             // entry.
-            Debug.Log(rand + "  " + (m_objectCache[color][rand] as GameObject).name);
+            Debug.Log(rand + "  " + m_objectCache[color][rand].name);
         }
 
         return go;
