@@ -24,7 +24,7 @@ public class Apptentive : NUSingletonMonoBehaviour<Apptentive>
 		using (AndroidJavaClass playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		using (AndroidJavaObject activity = playerClass.GetStatic<AndroidJavaObject>("currentActivity"))
 		{
-			bool engaged = apptentiveClass.CallStatic<bool>("engage", activity, event_name);
+			apptentiveClass.CallStatic<bool>("engage", activity, event_name);
 		}
 	}
 	

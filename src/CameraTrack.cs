@@ -50,11 +50,6 @@ public class CameraTrack : MonoBehaviour
 	{
 		if (target != null)
 		{
-			Vector3 cameraTargetDif = new Vector3(PosTarget.x, 0, PosTarget.z);
-			cameraTargetDif.Normalize();
-			
-			float dot = Vector3.Dot(-target.gameObject.transform.forward, cameraTargetDif);
-						
 			// Slip mode keeps PosTarget fixed in world space, so the camera does not swing round
 			// as the target turns.
 			Camera.main.transform.position = target.gameObject.transform.position + PosTarget;
@@ -91,8 +86,7 @@ public class CameraTrack : MonoBehaviour
 	{
 		// Orbits at a constant CAMERA_SPEED degrees per second, so 50 gives one lap in 7.2 s.
 		// target must be set before entering SPIN.
-		float Dot = 1.0f;
-		PosTarget = Quaternion.Euler(0, Dot * CAMERA_SPEED * Time.deltaTime, 0) * PosTarget;
+		PosTarget = Quaternion.Euler(0, CAMERA_SPEED * Time.deltaTime, 0) * PosTarget;
 		
 		
 		Camera.main.transform.position = target.gameObject.transform.position + PosTarget;

@@ -74,7 +74,6 @@ public class Craner : MonoBehaviour
 		
 			transform.position = new Vector3( transform.position.x, h, transform.position.z);
 		
-			Vector3 target = NUSingletonMonoBehaviour<GameManager>.Instance.GetPlayer().transform.position - transform.position;
 			Vector3 look = new Vector3(NUSingletonMonoBehaviour<GameManager>.Instance.GetPlayer().transform.position.x, transform.position.y, NUSingletonMonoBehaviour<GameManager>.Instance.GetPlayer().transform.position.z);
 		
 			transform.LookAt(look);

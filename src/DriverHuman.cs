@@ -36,13 +36,12 @@ public class DriverHuman : IDriver
 	bool HitGUI(Vector2 screenPos)
 	{
 		int layerMask = (1 << Globals.LAYER_UI);
-		int mask = layerMask;
 		RaycastHit hit;
 		bool hitResult = false;
 		foreach (var cam in Camera.allCameras)
 		{
 			var r = cam.ScreenPointToRay(screenPos);
-			Physics.Raycast(r, out hit, 100, mask);
+			Physics.Raycast(r, out hit, 100, layerMask);
 			if (hit.collider != null)
 			{
 				hitResult = true;

@@ -44,7 +44,7 @@ public class Flurry : NUSingleton<Flurry>
 	    AndroidJavaClass flurryClass = new AndroidJavaClass("com.flurry.android.FlurryAgent");
 
 		// Logs only the event name with no parameters, so no activity is fetched.
-		AndroidJavaObject androidObject = flurryClass.CallStatic<AndroidJavaObject>("logEvent", event_name);
+		flurryClass.CallStatic<AndroidJavaObject>("logEvent", event_name);
 	}
 	
 	private static void Flurry_LogEventWithValue( string event_name, string value )
@@ -72,7 +72,7 @@ public class Flurry : NUSingleton<Flurry>
 				}
 			
 			// The map is passed as the event parameters before the using block disposes it.
-			AndroidJavaObject androidObject = flurryClass.CallStatic<AndroidJavaObject>("logEvent", event_name, hashMap);
+			flurryClass.CallStatic<AndroidJavaObject>("logEvent", event_name, hashMap);
 		}
 	}
 	

@@ -200,11 +200,9 @@ public class LevelSelect : MonoBehaviour {
 		IEnumerable<Toggle> ToggleList = Group.ActiveToggles();
 		foreach (Toggle t in ToggleList)
 		{
-			GameObject go;
-			
 			// A waypoint matches when its parent's name equals the toggle's name. Only the first
 			// active toggle is used.
-			go = Waypoints.Find(x => x.transform.parent.name == t.name);
+			GameObject go = Waypoints.Find(x => x.transform.parent.name == t.name);
 			
 			m_WaypointInterp.Goto(go, CameraSpeed);
 			return;

@@ -372,10 +372,9 @@ public class TrackManager : NUSingletonMonoBehaviour<TrackManager> {
 
 		// Range with ints leaves out the top, so any spot up to the last can be picked.
 		int rotationIterator = UnityEngine.Random.Range(0, m_goodSpots[color].Count);
-		Vector3 pos = new Vector3();
 
 		Track.faceData faceData = m_goodSpots[color][rotationIterator];
-		pos = faceData.center;
+		Vector3 pos = faceData.center;
 
 
 		//parent it to a particular node under the track
