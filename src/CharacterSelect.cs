@@ -172,8 +172,7 @@ public class CharacterSelect : MonoBehaviour {
 			}
 		}
 		
-		// Index 0 is Jack, matching eCharacterOptions.JACK.
-		m_Characters[0].toggle.interactable = true;  // JACK is always enabled
+		m_Characters[(int)eCharacterOptions.JACK].toggle.interactable = true;  // JACK is always enabled
 	}
 
 
@@ -260,12 +259,10 @@ public class CharacterSelect : MonoBehaviour {
 	/// </summary>
 	public void OnDragRight()
 	{
-		// 4 is the value of eCharacterOptions.NONE.
-		int none = 4;
 		int index = (int)m_currentCharacter;
 		int numElements = System.Enum.GetNames(typeof(eCharacterOptions)).Length;
 		int newIndex = (int)Mathf.Repeat(index - 1, numElements);
-		if(newIndex == none)
+		if(newIndex == (int)eCharacterOptions.NONE)
 		{
 			newIndex = (int)Mathf.Repeat(newIndex - 1, numElements);
 		}
@@ -279,11 +276,10 @@ public class CharacterSelect : MonoBehaviour {
 	/// </summary>
 	public void OnDragLeft()
 	{
-		int none = 4;
 		int index = (int)m_currentCharacter;
 		int numElements = System.Enum.GetNames(typeof(eCharacterOptions)).Length;
 		int newIndex = (int)Mathf.Repeat(index + 1, numElements);
-		if(newIndex == none)
+		if(newIndex == (int)eCharacterOptions.NONE)
 		{
 			newIndex = (int)Mathf.Repeat(newIndex + 1, numElements);
 		}
@@ -306,7 +302,7 @@ public class CharacterSelect : MonoBehaviour {
 	public void SelectButtonPressed()
 	{
 		// Jack (0) can always be chosen. Locked characters open the store instead.
-		if(m_bCharactersUnlocked || (int)m_currentCharacter == 0) 
+		if(m_bCharactersUnlocked || m_currentCharacter == eCharacterOptions.JACK) 
 		{
 			IEnumerable<Toggle> toggles = CharacterIcons.ActiveToggles ();
 			foreach (Toggle toggle in toggles) 

@@ -29,8 +29,8 @@ public class Craner : MonoBehaviour
 	/// Starts at DROPTIME so the first StartDrop passes its ready check. m_delay is the wait before
 	/// the first automatic drop.
 	/// </summary>
-	float m_fDropTime = 2.0f;
-	float m_fDropTimeTarget= 2.0f;
+	float m_fDropTime = DROPTIME;
+	float m_fDropTimeTarget= DROPTIME;
 	float m_delay = 5.0f;
 	void Update () 
 	{

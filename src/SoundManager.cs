@@ -146,7 +146,7 @@ public class SoundManager : NUSingletonMonoBehaviour<SoundManager>
 	//play a one-shot sound
 	public void Play( string soundPath )
 	{
-		Play( soundPath, 1.0f, DEFAULT_PRIORITY );
+		Play( soundPath, DEFAULT_PITCH, DEFAULT_PRIORITY );
 	}
 	
 	public void Play( string soundPath, float pitch )

@@ -85,11 +85,11 @@ public class Track : MonoBehaviour {
 			int i3 = triangles[i+2];
 			ThemeManager.eColor c = ThemeManager.eColor.NONE;
 
-			if(m.colors[i1] == new Color(1.0f, 0, 0))
+			if(m.colors[i1] == Color.red)
 			{
 				c = ThemeManager.eColor.RED;
 			}
-			if(m.colors[i1] == new Color(0.0f, 1.0f, 0.0f))
+			if(m.colors[i1] == Color.green)
 			{
 				c = ThemeManager.eColor.GREEN;
 			}
