@@ -28,7 +28,7 @@ public class ComScore : MonoBehaviour
 		}
 	}
 	
-	public static void Initialize( string customerC2, string publishedSecret)
+	public static void Initialize( string customerC2, string publisherSecret)
 	{
 		Debug.Log("Initializing ComScore Android Plugin");
 	    AndroidJavaClass comscoreClass = new AndroidJavaClass("com.comscore.analytics.comScore");
@@ -38,7 +38,7 @@ public class ComScore : MonoBehaviour
 			// The activity is handed over first as the app context, then the two identifiers.
 			comscoreClass.CallStatic ("setAppContext", activity);
 			comscoreClass.CallStatic ("setCustomerC2", customerC2);
-			comscoreClass.CallStatic ("setPublisherSecret", publishedSecret);
+			comscoreClass.CallStatic ("setPublisherSecret", publisherSecret);
 		}
 	}
 	

@@ -62,18 +62,18 @@ public class DriverHuman : IDriver
 						
 			// Aim point 10 units ahead of the camera and up to 10 units to either side.
 			Vector3 pos = transform.position + Camera.main.transform.forward * 10 + Camera.main.transform.right * m_dir * 20;
-			Vector3 npc = NUSingletonMonoBehaviour<TrackManager>.Instance.GetRotationForPos(transform.position);
+			Vector3 trackDir = NUSingletonMonoBehaviour<TrackManager>.Instance.GetRotationForPos(transform.position);
 			//find fwd facing wrt track direction
 			Vector3 dir = pos - transform.position;
 			dir.Normalize();
-			if (npc == new Vector3(0,0,0))
+			if (trackDir == new Vector3(0,0,0))
 			{	//in large flat area
-				npc = transform.forward;
+				trackDir = transform.forward;
 			}
 
 			// Steers only while the aim stays within roughly 84 degrees of the track direction
 			// (dot 0.1), and never inside a force field.
-			float dot = Vector3.Dot(dir, npc);
+			float dot = Vector3.Dot(dir, trackDir);
 			if (dot > 0.1 && !Globals.g_bInForceField)
 			{	//ignore sharp turns
 				steering.RotateVehicleToward(pos);

@@ -22,7 +22,7 @@ public class HUDPrefab : MonoBehaviour
 	private Image		m_ScoreBoard;
 
 	private RawImage	m_OdometerImage;
-	private Animator	m_Animator;
+	private Animator	m_MudAnimator;
 
 	public void HudOpen()
 	{
@@ -42,7 +42,7 @@ public class HUDPrefab : MonoBehaviour
 		m_DistanceText	= transform.Find("DistanceText").GetComponent<Text>();	
 		m_PauseButton	= transform.Find("PauseButton").GetComponent<Button>();	
 		m_HealthBar		= transform.Find( "HealthBar" ).GetComponent<HealthBar>();
-		m_Animator		= transform.Find ( "Mud" ).GetComponent<Animator>();
+		m_MudAnimator	= transform.Find ( "Mud" ).GetComponent<Animator>();
 		// Mud splat images are collected here, and ShowMud tints each one, so the list must be
 		// filled before any ShowMud call.
 		m_MudSplats.Add( transform.Find("Mud/Left").GetComponent<Image>() );
@@ -158,7 +158,7 @@ public class HUDPrefab : MonoBehaviour
 
 	public void ShowMud(Color color)
 	{
-		m_Animator.SetTrigger("Mud");
+		m_MudAnimator.SetTrigger("Mud");
 		for ( int iSplats = 0; iSplats < m_MudSplats.Count; ++iSplats )
 		{
 			m_MudSplats[iSplats].color = color;

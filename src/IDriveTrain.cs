@@ -239,15 +239,15 @@ public class IDriveTrain : MonoBehaviour
 
 
     //just apply brake to all wheels
-    void ApplyBrakeToWheels(float t, float rearWheelBias)
+    void ApplyBrakeToWheels(float torque, float rearWheelBias)
     {
         foreach (WheelCollider c in frontWheelColliders)
         {
-            c.brakeTorque = t;
+            c.brakeTorque = torque;
         }
         foreach (WheelCollider c in rearWheelColliders)
         {
-            c.brakeTorque = t;
+            c.brakeTorque = torque;
         }
     }
 

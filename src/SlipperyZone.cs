@@ -14,8 +14,8 @@ public class SlipperyZone : PlaceableObject
 	void OnTriggerEnter( Collider coll )
 	{
 
-		IDriveTrain bike = coll.gameObject.GetComponent<IDriveTrain>();
-		if( bike != null && m_bTriggered == false )
+		IDriveTrain driveTrain = coll.gameObject.GetComponent<IDriveTrain>();
+		if( driveTrain != null && m_bTriggered == false )
 		{
 			GameManager.Instance.EnterSlipZone( coll.gameObject );
 
@@ -30,8 +30,8 @@ public class SlipperyZone : PlaceableObject
 
 	void OnTriggerExit( Collider coll )
 	{
-		IDriveTrain bike = coll.gameObject.GetComponent<IDriveTrain>();
-		if( bike != null )
+		IDriveTrain driveTrain = coll.gameObject.GetComponent<IDriveTrain>();
+		if( driveTrain != null )
 		{
 
 		}

@@ -575,10 +575,10 @@ public class ThemeManager : NUSingletonMonoBehaviour<ThemeManager>
             m_trackCache.Add(Resources.Load(track) as GameObject);
         }
 
-        List<string> objectS = m_objects[m_Theme][eColor.RED];
+        List<string> objectPaths = m_objects[m_Theme][eColor.RED];
         List<GameObject> cacheObjects = new List<GameObject>();
 
-        foreach (string o in objectS)
+        foreach (string o in objectPaths)
         {
             // A missing obstacle path is logged but the null is still added, so list positions
             // keep matching the path list. A later pick can land on that null entry.
@@ -591,10 +591,10 @@ public class ThemeManager : NUSingletonMonoBehaviour<ThemeManager>
 
         m_objectCache.Add(eColor.RED, cacheObjects);
 
-        objectS = m_objects[m_Theme][eColor.GREEN];
+        objectPaths = m_objects[m_Theme][eColor.GREEN];
         cacheObjects = new List<GameObject>();
 
-        foreach (string o in objectS)
+        foreach (string o in objectPaths)
         {
             GameObject obj = Resources.Load(o) as GameObject;
             if (obj == null)

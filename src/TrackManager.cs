@@ -54,9 +54,9 @@ public class TrackManager : NUSingletonMonoBehaviour<TrackManager> {
 
 	public Vector3 GetStartPos()
 	{
-		GameObject StartTrack = GameObject.Find("Spawn Player");
-		if(StartTrack != null)
-			return StartTrack.transform.position;
+		GameObject spawnPoint = GameObject.Find("Spawn Player");
+		if(spawnPoint != null)
+			return spawnPoint.transform.position;
 		return new Vector3(0, 0, 8);	
 	}
 	
@@ -240,8 +240,8 @@ public class TrackManager : NUSingletonMonoBehaviour<TrackManager> {
 				badCount = Mathf.Clamp(badCount, 1,10);
 				for(int i=0; i<badCount && m_goodSpots[returnedColor].Count > 0; i++)
 				{
-					GameObject pickupInstance = (GameObject)Instantiate(m_badObstacles.GetRandomObject ());
-					AttemptPlacement(track, pickupInstance, returnedColor);
+					GameObject badObstacleInstance = (GameObject)Instantiate(m_badObstacles.GetRandomObject ());
+					AttemptPlacement(track, badObstacleInstance, returnedColor);
 					yield return new WaitForEndOfFrame();
 				}
 
@@ -371,9 +371,9 @@ public class TrackManager : NUSingletonMonoBehaviour<TrackManager> {
 			return false;
 
 		// Range with ints leaves out the top, so any spot up to the last can be picked.
-		int rotationIterator = UnityEngine.Random.Range(0, m_goodSpots[color].Count);
+		int spotIndex = UnityEngine.Random.Range(0, m_goodSpots[color].Count);
 
-		Track.faceData faceData = m_goodSpots[color][rotationIterator];
+		Track.faceData faceData = m_goodSpots[color][spotIndex];
 		Vector3 pos = faceData.center;
 
 
@@ -430,7 +430,7 @@ public class TrackManager : NUSingletonMonoBehaviour<TrackManager> {
 		//	and is, as of this point, in the scene and has a good position
 
 		//remove the color entry from the dictionary
-		m_goodSpots[color].RemoveAt(rotationIterator);
+		m_goodSpots[color].RemoveAt(spotIndex);
 	
 		//	remove all the points near this one, since we've filled this spot up.
 		List<Track.faceData> badValues = new List<Track.faceData>();		//	next time we iterate the list, we can remove these all

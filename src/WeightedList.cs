@@ -58,11 +58,11 @@ public class WeightedList {
 		// With weights 1 and 3 the sum is 4, so a roll up to 1 picks the first object and a roll
 		// from 1 to 4 picks the second.
 		float r = UnityEngine.Random.Range(0, m_sum);
-		float count = 0;
+		float runningWeight = 0;
 		foreach(weightStruct s in m_list)
 		{
-			count += s.weight;
-			if(r <= count)
+			runningWeight += s.weight;
+			if(r <= runningWeight)
 			{
 				return s.obj;
 			}
