@@ -5,7 +5,7 @@ using Xunit;
 public class DrivingTests
 {
 	[Fact]
-	public void J5_ATouchDrivesAndSteersUnderTheSpeedCapAndCountsDistance()
+	public void ATouchDrivesAndSteersUnderTheSpeedCapAndCountsDistance()
 	{
 		GameObject truck = World.Run();
 		Rigidbody body = truck.GetComponent<Rigidbody>();
@@ -71,7 +71,7 @@ public class DrivingTests
 	}
 
 	[Fact]
-	public void J6_TheAIDrivesToNavPointsInOrderChoosingAmongEqualOnes()
+	public void TheAIDrivesToNavPointsInOrderChoosingAmongEqualOnes()
 	{
 		HashSet<string> picks = new HashSet<string>();
 		for (int seed = 1; seed <= 4; seed++)
@@ -92,7 +92,7 @@ public class DrivingTests
 	static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
 
 	[Fact]
-	public void J12_TheCameraFollowsSlipsSpinsAndHoldsAndBillboardsFaceIt()
+	public void TheCameraFollowsSlipsSpinsAndHoldsAndBillboardsFaceIt()
 	{
 		GameObject truck = World.Run();
 		Transform cam = Camera.main.transform;

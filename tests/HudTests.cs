@@ -21,7 +21,7 @@ public class HudTests
 	}
 
 	[Fact]
-	public void J8_SmashesScoreWithPopupsAndMilestonesShowMessages()
+	public void SmashesScoreWithPopupsAndMilestonesShowMessages()
 	{
 		GameObject p = World.Run("Dan");
 		World.Hold(640);
@@ -51,7 +51,7 @@ public class HudTests
 	}
 
 	[Fact]
-	public void J9_DamageAndPickupsMoveHealthOnTheBarUntilItRunsOut()
+	public void DamageAndPickupsMoveHealthOnTheBarUntilItRunsOut()
 	{
 		GameObject p = World.Run("Dan");
 		GameManager g = GameManager.Instance;
@@ -75,7 +75,7 @@ public class HudTests
 	}
 
 	[Fact]
-	public void J10_AFullPowerMeterRunsBonusModeUntilItDrains()
+	public void AFullPowerMeterRunsBonusModeUntilItDrains()
 	{
 		GameObject p = World.Run("Dan");
 		GameManager g = GameManager.Instance;

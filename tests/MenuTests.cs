@@ -26,7 +26,7 @@ public class MenuTests
 	static void ToLevels() { World.Title(); Press("MainMenu/TitleScreen/PlayButton"); Press(CS + "SelectButton"); }
 
 	[Fact]
-	public void J2_CharacterSelectShowsTrucksLocksThemAndSavesThePick()
+	public void CharacterSelectShowsTrucksLocksThemAndSavesThePick()
 	{
 		World.Title();
 		Press("MainMenu/TitleScreen/PlayButton");
@@ -64,7 +64,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J3_LevelSelectPlaysTheSkyLocksLevelsAndStartsTheTheme()
+	public void LevelSelectPlaysTheSkyLocksLevelsAndStartsTheTheme()
 	{
 		ToLevels();
 		// With no level on, reopening the screen goes to City's waypoint.

@@ -28,7 +28,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J14_PauseButtonOrEscapeStopsTimeAndMutesLoops()
+	public void PauseButtonOrEscapeStopsTimeAndMutesLoops()
 	{
 		GameObject player = World.Run();
 		SoundManager.Instance.StartLoop("Audio/Vehicle/sfxEngine");
@@ -57,7 +57,7 @@ public class PanelTests
 	}
 
 	[Fact]
-	public void J15_GlobalPanelsOpenAndClose()
+	public void GlobalPanelsOpenAndClose()
 	{
 		World.Title();
 		GlobalUI ui = GlobalUI.Instance;

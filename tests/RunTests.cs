@@ -9,7 +9,7 @@ public class RunTests
 	static Vector3 CamOffset(GameObject p) { return Camera.main.transform.position - p.transform.position; }
 
 	[Fact]
-	public void J4_RunSpawnsTrackAndPlayerThenCountsDownBeforeDriving()
+	public void RunSpawnsTrackAndPlayerThenCountsDownBeforeDriving()
 	{
 		World.Title();
 		PlayerPrefs.SetInt("Purchased_CHARACTERS", 1);
@@ -40,7 +40,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void J11_MudSpinsTheTruckTwiceAndABumperBouncesItBack()
+	public void MudSpinsTheTruckTwiceAndABumperBouncesItBack()
 	{
 		GameObject p = World.Run("Dan");
 		Object.Instantiate(Resources.Load("Obstacles/General/MudPuddle"), p.transform.position + new Vector3(0, 0, 5), Quaternion.identity);
@@ -71,7 +71,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void J11_TricksCarryTheTruckAndSwingTheCameraAndTheCranerDropsFromSection6()
+	public void TricksCarryTheTruckAndSwingTheCameraAndTheCranerDropsFromSection6()
 	{
 		GameObject p = World.Run("Dan");
 		Transform trick = ((GameObject)Object.Instantiate(Resources.Load("Obstacles/Tricks/Bridge/Bridge"), p.transform.position + new Vector3(0, 0, 8), Quaternion.identity)).transform;
@@ -111,7 +111,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void J13_FallingEndsTheRunKeepingTheBestDistanceThenReplayAndQuit()
+	public void FallingEndsTheRunKeepingTheBestDistanceThenReplayAndQuit()
 	{
 		GameObject p = World.Run("Dan");
 		World.Hold(640);

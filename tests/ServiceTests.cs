@@ -14,7 +14,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void J17_NothingIsBoughtUntilAPurchaseIsStoredAndKeyRWipesIt()
+	public void NothingIsBoughtUntilAPurchaseIsStoredAndKeyRWipesIt()
 	{
 		World.Title();
 		ProductManager products = ProductManager.Instance;
@@ -28,7 +28,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void J18_SdkCallsReachTheBridgeAndAdsAreAskedAtEachStage()
+	public void SdkCallsReachTheBridgeAndAdsAreAskedAtEachStage()
 	{
 		World.Title();
 		AndroidJavaObject activity = AndroidBridge.CurrentActivity;
@@ -60,7 +60,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void J19_DebugKeysChangeThemeCameraLevelEffectsAndTime()
+	public void DebugKeysChangeThemeCameraLevelEffectsAndTime()
 	{
 		World.Title();
 		Host.Make("Test").transform.position = new Vector3(5, 6, 7);
@@ -91,7 +91,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void J20_LoadingDotsBounceFadesCallBackOnceLightsBlinkAndStartSpotSpawns()
+	public void LoadingDotsBounceFadesCallBackOnceLightsBlinkAndStartSpotSpawns()
 	{
 		Host.Start();
 		LevelLoader.Instance.KeepLoadingScreen();

@@ -8,7 +8,7 @@ public class SoundTests
 	static int Playing() { return Sources().Count(s => s.isPlaying); }
 
 	[Fact]
-	public void J16_SoundsShareTenChannelsDropQuickRepeatsAndLoopsFollowPauseAndMute()
+	public void SoundsShareTenChannelsDropQuickRepeatsAndLoopsFollowPauseAndMute()
 	{
 		World.Title();
 		SoundManager sound = SoundManager.Instance;

@@ -4,7 +4,7 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void J1_StartShowsTheTitleBehindTheLoadingScreen()
+	public void StartShowsTheTitleBehindTheLoadingScreen()
 	{
 		Host.Start();
 		Engine.Step();

@@ -14,7 +14,7 @@ public class TrackTests
 	}
 
 	[Fact]
-	public void J7_DrivingSpawnsSectionsThatEaseInFilledWithObstacles()
+	public void DrivingSpawnsSectionsThatEaseInFilledWithObstacles()
 	{
 		World.Run("Dan");
 		GameManager.Instance.DamagePlayer(1);
